@@ -1,0 +1,7 @@
+public class DllInfo
+{
+    /// <summary>
+    /// Not readonly, so any assignment changes what every reader sees.
+    /// </summary>
+    public static string OtherDllName = "其它DLL";
+}
