@@ -103,6 +103,7 @@ class Host : Form
 
         userGrid.DataSource = users;
         userGrid.ReadOnly = true;
+        userGrid.AllowUserToAddRows = false;
         userGrid.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
         userGrid.ContextMenuStrip = userMenu;
         userGrid.Dock = DockStyle.Left;
