@@ -105,6 +105,21 @@ public class JalneDexTests
     }
 
     [Fact]
+    public void MySqlUserAddAndGroupChangeAreUndoneWhenAGroupFails()
+    {
+        var d = new MySqlDataClass(MySqlConn);
+        string no = NewId();
+        string tooLong = new string('g', 60);
+        Assert.False(d.ServerUserAdd(no, "pw", "Ann", 1, 30, "", "1", "", "", "", "", "", "", "", new[] { "g1", tooLong }));
+        Assert.Equal(0, Rows("select * from UserList where UserNo=@p0", no).Rows.Count);
+        Assert.Equal(0, Rows("select * from WorkGroupUserList where UserNo=@p0", no).Rows.Count);
+
+        Assert.True(d.ServerUserAdd(no, "pw", "Ann", 1, 30, "", "1", "", "", "", "", "", "", "", new[] { "g1", "g2" }));
+        Assert.False(d.ServerUserModifyWorkGroup(no, new[] { "g3", tooLong }));
+        Assert.Equal(new object[] { "g1", "g2" }, Rows("select WorkGroupId from WorkGroupUserList where UserNo=@p0 order by WorkGroupId", no).Rows.Cast<DataRow>().Select(r => r[0]).ToArray());
+    }
+
+    [Fact]
     public void MySqlClassQueriesWholePagedAndCounted()
     {
         MySqlClass db = new MySqlClass(MySqlConn);

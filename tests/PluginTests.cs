@@ -64,7 +64,7 @@ public class PluginTests : IDisposable
         Size asked = Size.Empty;
         w.OnSetFormSize += (sender, size) => asked = size;
         w._UserNo = "1001";
-        w._UserPassWord = "pw";
+        w._UserPassWord = "p&w";
         Assert.NotNull(w._Icon);
         w._OnSelected();
         Assert.Null(w.Url);
@@ -73,7 +73,7 @@ public class PluginTests : IDisposable
         w._IsLogined = true;
         w._OnSelected();
         Assert.Contains("UserNo=1001", w.Url);
-        Assert.Contains("UserPass=pw", w.Url);
+        Assert.EndsWith("&UserPass=p%26w", w.Url);
         Assert.Equal(new Size(500, 600), asked);
     }
 

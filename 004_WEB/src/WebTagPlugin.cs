@@ -181,7 +181,7 @@ namespace 布谷鸟WEB标签接口
             {
                 return;
             }
-            this.url = "http://www.cysabex.example/index.htm?UserNo=" + this._UserNo + "&UserPass=" + this._UserPassWord;
+            this.url = "http://www.cysabex.example/index.htm?UserNo=" + System.Web.HttpUtility.UrlEncode(this._UserNo) + "&UserPass=" + System.Web.HttpUtility.UrlEncode(this._UserPassWord);
             this.OnSetFormSize(this, new Size(500, 600));
 
         }

@@ -300,7 +300,11 @@ namespace JalneDex
                 Err1 = Err;
                 if (trans != null)
                 {
-                    trans.Rollback();
+                    try
+                    {
+                        trans.Rollback();
+                    }
+                    catch { }
                 }
             }
             try

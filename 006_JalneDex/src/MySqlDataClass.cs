@@ -106,6 +106,9 @@ namespace JalneDex
                 blnDone = ServerUserDataBaseExecute(SqlText, Guid.NewGuid().ToString("N"), userNo, str);
                 if (!blnDone)
                 {
+                    //出错则删除已添加的工作组及用户
+                    ServerUserDataBaseExecute("Delete From WorkGroupUserList WHERE UserNo =@p0", userNo);
+                    ServerUserDel(userNo);
                     return false;
                 }
             }
@@ -178,6 +181,20 @@ namespace JalneDex
             {
                 return false;
             }
+            //记下原有工作组，出错时恢复
+            System.Data.DataTable OldWorkGroup = new System.Data.DataTable();
+            try
+            {
+                using (MySql.Data.MySqlClient.MySqlDataAdapter Da = new MySql.Data.MySqlClient.MySqlDataAdapter("Select WorkGroupId From WorkGroupUserList WHERE UserNo =@p0", _SqlConnStr))
+                {
+                    Da.SelectCommand.Parameters.AddWithValue("@p0", userNo);
+                    Da.Fill(OldWorkGroup);
+                }
+            }
+            catch (Exception)
+            {
+                return false;
+            }
             //先清空指定用户的所有工作组
             string SqlText = "Delete From WorkGroupUserList WHERE UserNo =@p0";
             ServerUserDataBaseExecute(SqlText, userNo);
@@ -187,6 +204,12 @@ namespace JalneDex
                 bool blnDone = ServerUserDataBaseExecute(SqlText, Guid.NewGuid().ToString("N"), userNo, str);
                 if (!blnDone)
                 {
+                    //出错则恢复原有工作组
+                    ServerUserDataBaseExecute("Delete From WorkGroupUserList WHERE UserNo =@p0", userNo);
+                    foreach (System.Data.DataRow dr in OldWorkGroup.Rows)
+                    {
+                        ServerUserDataBaseExecute(SqlText, Guid.NewGuid().ToString("N"), userNo, dr["WorkGroupId"]);
+                    }
                     return false;
                 }
             }

@@ -105,6 +105,7 @@ namespace JalneDex
                 blnDone = ServerUserDataBaseModify(SqlText);
                 if (!blnDone)
                 {
+                    ServerUserDel(userNo);//出错则删除已添加的用户
                     return false;
                 }
             }

@@ -39,12 +39,15 @@ namespace TelbeLix
         {
             try
             {
-                // The image list needs one key per status name.
-                this.ImageKey = _Contact.Status.ToString();
-                this.SelectedImageKey = this.ImageKey;
+                // Contact events can arrive off the UI thread, so the icon change and the re-sort
+                // are marshalled through _MT.Invoke onto the thread that owns the tree.
+                _MT.Invoke(new MsnMainHome.MyInvokeVoid(delegate
+                {
+                    // The image list needs one key per status name.
+                    this.ImageKey = _Contact.Status.ToString();
+                    this.SelectedImageKey = this.ImageKey;
+                }));
                 _IsOnline = _Contact.Online;//判断是否在线
-                // Contact events can arrive off the UI thread, so the re-sort is marshalled
-                // through _MT.Invoke onto the thread that owns the tree.
                 _MT.Invoke(new MsnMainHome.MyInvokeVoid(ParentSort));
             }
             catch (System.Exception Msg)
@@ -78,7 +81,7 @@ namespace TelbeLix
                 {
                     TreeNode tempNode = (TreeNode)Node;
                     MsnUserItemClass tempMUIC = tempNode as MsnUserItemClass;
-                    if (tempNode == null)
+                    if (tempMUIC == null)
                     {
                         continue;
                     }
