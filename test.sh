@@ -18,7 +18,7 @@ fi
 mysqladmin ping >/dev/null 2>&1 || service mariadb start >/dev/null 2>&1
 mysql -e "DROP DATABASE IF EXISTS jalnedex; CREATE DATABASE jalnedex CHARACTER SET utf8mb4;
   CREATE USER IF NOT EXISTS jalnedex@'127.0.0.1' IDENTIFIED BY 'jalnedex'; GRANT ALL ON jalnedex.* TO jalnedex@'127.0.0.1';"
-mysql jalnedex < 006_JalneDex/schema.sql
+mysql jalnedex < JalneDex/schema.sql
 dotnet build stubs/SqlServer/SqlServerStandIn.csproj -v q -nologo
 mono stubs/SqlServer/bin/Debug/net48/SqlServerStandIn.exe >/tmp/SqlServerStandIn.log 2>&1 &
 started="$started $!"
