@@ -284,7 +284,7 @@ namespace JalneDex
                 //打开连接开始事物操作
                 cn.Open();
                 trans = cn.BeginTransaction();
-                ComSql = ComSql = new MySql.Data.MySqlClient.MySqlCommand(SqlCmdText, cn, trans);
+                ComSql = new MySql.Data.MySqlClient.MySqlCommand(SqlCmdText, cn, trans);
                 int QueryCount = ComSql.ExecuteNonQuery();
 
                 //提交事物
@@ -337,15 +337,15 @@ namespace JalneDex
         /// <param name="SqlCmdText">Select语句</param>
         public bool OleDbUpDate(System.Data.DataTable UpdateDt, string TableName, string SqlCmdText)
         {
-            MySql.Data.MySqlClient.MySqlConnection Ole30 = null;
+            MySql.Data.MySqlClient.MySqlConnection cn = null;
             MySql.Data.MySqlClient.MySqlDataAdapter Da = null;
             Exception Err1 = null;
             MySql.Data.MySqlClient.MySqlCommandBuilder commandBuilder = null;
             bool blnDone = false;
             try
             {
-                Ole30 = new MySql.Data.MySqlClient.MySqlConnection(this.SqlConnStr);
-                Da = new MySql.Data.MySqlClient.MySqlDataAdapter(SqlCmdText, Ole30);
+                cn = new MySql.Data.MySqlClient.MySqlConnection(this.SqlConnStr);
+                Da = new MySql.Data.MySqlClient.MySqlDataAdapter(SqlCmdText, cn);
                 commandBuilder = new MySql.Data.MySqlClient.MySqlCommandBuilder(Da);
 
                 UpdateDt.TableName = TableName;
@@ -373,10 +373,10 @@ namespace JalneDex
 
             try
             {
-                if (Ole30 != null)
+                if (cn != null)
                 {
-                    Ole30.Close();
-                    Ole30.Dispose();
+                    cn.Close();
+                    cn.Dispose();
                 }
             }
             catch { }

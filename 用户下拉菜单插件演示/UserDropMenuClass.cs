@@ -99,11 +99,10 @@ namespace 用户下拉菜单插件演示
         public void _Show()
         {
             Form1 form = new Form1();
-            Form1 titledForm = form;
             // Each part of the title is built by string concatenation, so a selected-user field
             // that was never set (null) appears as an empty value rather than throwing. The labels
             // pair with _SelectedUserNo and then _SelectedUserId, in that order.
-            titledForm.Text = ("姓名:" + this._SelectedUserName + "    用户名:" + this._SelectedUserNo + "    用户编号:" + this._SelectedUserId);
+            form.Text = "姓名:" + this._SelectedUserName + "    用户名:" + this._SelectedUserNo + "    用户编号:" + this._SelectedUserId;
             // The form gets the same DataTable reference, not a copy, so later changes to
             // _SelectedUserData's rows show in an open window.
             form.dt = this._userdata;
