@@ -19,7 +19,7 @@ namespace TelbeLix
         /// This stays null until the first handler is added, and returns to null when the last
         /// handler is removed.
         /// </summary>
-        private OnRequestSetFormSize d;
+        private OnRequestSetFormSize _onsetformsize;
 
         private bool _islogined = false;
         private bool _isselected = false;
@@ -151,12 +151,12 @@ namespace TelbeLix
             [MethodImpl(MethodImplOptions.Synchronized)]
             add
             {
-                d = (OnRequestSetFormSize)Delegate.Combine(d, value);
+                _onsetformsize = (OnRequestSetFormSize)Delegate.Combine(_onsetformsize, value);
             }
             [MethodImpl(MethodImplOptions.Synchronized)]
             remove
             {
-                d = (OnRequestSetFormSize)Delegate.Remove(d, value);
+                _onsetformsize = (OnRequestSetFormSize)Delegate.Remove(_onsetformsize, value);
             }
         }
 

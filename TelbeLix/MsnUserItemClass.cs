@@ -76,7 +76,7 @@ namespace TelbeLix
                 DataTable dtOnline = new DataTable();
                 dtOnline.Columns.Add("mail");
                 dtOnline.Columns.Add("name");
-                DataTable dtDisplayOnline = dtOnline.Clone();
+                DataTable dtOffline = dtOnline.Clone();
                 foreach (object Node in MsnNode.Nodes)
                 {
                     TreeNode tempNode = (TreeNode)Node;
@@ -95,16 +95,16 @@ namespace TelbeLix
                     }
                     else
                     {
-                        DataRow dr = dtDisplayOnline.NewRow();
+                        DataRow dr = dtOffline.NewRow();
                         dr["mail"] = tempMUIC.Text;
                         dr["name"] = tempMUIC.Name;
-                        dtDisplayOnline.Rows.Add(dr);//添加离线用户
+                        dtOffline.Rows.Add(dr);//添加离线用户
                     }
                 }
                 // This sorts by the "mail" column, which holds each node's Text, so the order is
                 // by displayed text.
                 dtOnline.DefaultView.Sort = "mail";//升序加载
-                dtDisplayOnline.DefaultView.Sort = "mail";//升序加载操作
+                dtOffline.DefaultView.Sort = "mail";//升序加载操作
 
                 //在线用户排序
                 for (int x = 0; x < dtOnline.DefaultView.Count; x++)
@@ -122,9 +122,9 @@ namespace TelbeLix
                     MsnNode.Nodes.Add(tempNode);
                 }
                 //离线用户排序
-                for (int x = 0; x < dtDisplayOnline.DefaultView.Count; x++)
+                for (int x = 0; x < dtOffline.DefaultView.Count; x++)
                 {
-                    TreeNode tempNode = MsnNode.Nodes[dtDisplayOnline.DefaultView[x]["name"].ToString()];
+                    TreeNode tempNode = MsnNode.Nodes[dtOffline.DefaultView[x]["name"].ToString()];
                     if (tempNode == null)
                     {
                         continue;
@@ -133,7 +133,7 @@ namespace TelbeLix
                     MsnNode.Nodes.Add(tempNode);
                 }
                 dtOnline.Dispose();
-                dtDisplayOnline.Dispose();
+                dtOffline.Dispose();
                 // This shows online count over all child nodes, for example "Friends(2/5)".
                 MsnNode.Text = MsnNode._TempName + "(" + MsnNode._OnlineUserCount.ToString() + "/" + MsnNode.Nodes.Count.ToString() + ")";
             }

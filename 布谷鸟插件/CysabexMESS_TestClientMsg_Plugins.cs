@@ -50,18 +50,18 @@ namespace 布谷鸟插件
             {
                 // A closed form is disposed and cannot be shown again, so a new one is created; a
                 // live one is only brought to the front.
-                if (this.ssmlf == null)
+                if (this.msgListForm == null)
                 {
-                    this.ssmlf = new ListFrom();
-                    this.ssmlf.Show();
+                    this.msgListForm = new ListFrom();
+                    this.msgListForm.Show();
                 }
-                else if (this.ssmlf.IsDisposed){
-                    this.ssmlf = new ListFrom();
-                    this.ssmlf.Show();
+                else if (this.msgListForm.IsDisposed){
+                    this.msgListForm = new ListFrom();
+                    this.msgListForm.Show();
                 }
                 else{
-                    this.ssmlf.Show();
-                    this.ssmlf.Activate();
+                    this.msgListForm.Show();
+                    this.msgListForm.Activate();
                 }
             }
             catch { }
@@ -134,7 +134,7 @@ namespace 布谷鸟插件
 
         public event OnRequestSetFormLocationEventArgsHandler OnSetFormLocation;
 
-        ListFrom ssmlf = null;
+        ListFrom msgListForm = null;
         #endregion
 
         #endregion
@@ -199,15 +199,15 @@ namespace 布谷鸟插件
                 string filename = GetMsgFolder + "\\" + DateTime.Now.ToString("yyyyMMddHHmmssffff") + ".html";
                 string Msg_Str = System.Text.UTF8Encoding.UTF8.GetString(buff);
 
-                MForm ss = new MForm();//弹出消息窗体
+                MForm msgForm = new MForm();//弹出消息窗体
                 // The popup goes at the lower right of the primary screen's working area, so it
                 // stays off the taskbar. This assumes that area starts at 0,0.
-                ss.Left = Screen.PrimaryScreen.WorkingArea.Width - ss.Width;
-                ss.Top = Screen.PrimaryScreen.WorkingArea.Height - ss.Height;
+                msgForm.Left = Screen.PrimaryScreen.WorkingArea.Width - msgForm.Width;
+                msgForm.Top = Screen.PrimaryScreen.WorkingArea.Height - msgForm.Height;
                 // The popup keeps the path of the saved file in Tag.
-                ss.Tag = filename;
-                ss.Show();
-                ss.Show_Text(Msg_Str);
+                msgForm.Tag = filename;
+                msgForm.Show();
+                msgForm.Show_Text(Msg_Str);
                 // The popup is shown before the file is written, so a failed write still leaves
                 // the message on screen; the catch below swallows the error.
                 StreamWriter sw = new StreamWriter(filename, false, System.Text.Encoding.UTF8);//保存收到的消息文件

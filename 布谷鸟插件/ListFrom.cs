@@ -34,10 +34,10 @@ namespace 布谷鸟插件
             if (this.listBox1.SelectedItem == null)
                 return;
             string filename = CysabexMESS_TestClientMsg_Plugins.GetMsgFolder + "\\" + this.listBox1.SelectedItem;
-            MForm ss = new MForm();
-            ss.Tag = filename;
-            ss.Show();
-            ss.Show_Text(File.ReadAllText(filename, System.Text.Encoding.UTF8));
+            MForm msgForm = new MForm();
+            msgForm.Tag = filename;
+            msgForm.Show();
+            msgForm.Show_Text(File.ReadAllText(filename, System.Text.Encoding.UTF8));
         }
     }
 }
