@@ -46,9 +46,9 @@ namespace TelbeLix
                     // The image list needs one key per status name.
                     this.ImageKey = _Contact.Status.ToString();
                     this.SelectedImageKey = this.ImageKey;
+                    _IsOnline = _Contact.Online;//判断是否在线
+                    ParentSort();
                 }));
-                _IsOnline = _Contact.Online;//判断是否在线
-                _MT.Invoke(new MsnMainHome.MyInvokeVoid(ParentSort));
             }
             catch (System.Exception Msg)
             {
